@@ -62,6 +62,8 @@ namespace KNmPTRECBD.Tests
             Assert.Equal(new object[] { "ana", "clave" }, (object[])datos);
             Assert.Equal(1, Ingresar(""));
             Assert.Equal("El usuario es obligatorio", error);
+            ReiniciarServidor();
+            Assert.Equal(1, Ingresar("ana"));
         }
 
         [Fact]

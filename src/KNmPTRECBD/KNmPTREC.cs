@@ -285,11 +285,10 @@ namespace KNmPTRECBD
 
                 g_data_in = p_data_in;
 
-                object[] DatatIn = (object[])p_data_in;
                 object[] DataOut;
 
 
-                int Valor = com.ProgramLogin(DatatIn, out DataOut, out p_txtError);
+                int Valor = com.ProgramLogin((object[])p_data_in, out DataOut, out p_txtError);
                 p_data_out = DataOut;
                 return Valor;
             }
@@ -418,8 +417,7 @@ namespace KNmPTRECBD
 
             try
             {
-                object[] pArrProgramaTemp = (object[])pArrPrograma;
-                com.BuscarPathProgramaArreglo(pArrProgramaTemp, pStParams, pStTipUsua, pStCodUsua, out pDataOUTTemp);
+                com.BuscarPathProgramaArreglo((object[])pArrPrograma, pStParams, pStTipUsua, pStCodUsua, out pDataOUTTemp);
                 pDataOUT = pDataOUTTemp;
             }
             catch (FaultException e)
@@ -445,9 +443,7 @@ namespace KNmPTRECBD
 
             try
             {
-                object[] pDataINTemp = (object[])pDataIN;
-                int Valor = com.GenerarRMT(pDataINTemp);
-                return Valor;
+                return com.GenerarRMT((object[])pDataIN);
             }
             catch (FaultException e)
             {
@@ -471,8 +467,7 @@ namespace KNmPTRECBD
         {
             try
             {
-                object[] pDataINTemp = (object[])pDataIN;
-                com.AsignaEmpresa(pDataINTemp);
+                com.AsignaEmpresa((object[])pDataIN);
             }
             catch (FaultException e)
             {
@@ -495,7 +490,6 @@ namespace KNmPTRECBD
         public int EjecutarSQL(object pDataIN, out object pDataOUT, out string pStError)
         {
 
-            object[] pDataINTemp;
             object[] pDataOUTTemp;
 
             int Retorno;
@@ -503,8 +497,7 @@ namespace KNmPTRECBD
             try
             {
 
-                pDataINTemp = (object[])pDataIN;
-                Retorno = com.EjecutarSQL(pDataINTemp, out pDataOUTTemp, out pStError);
+                Retorno = com.EjecutarSQL((object[])pDataIN, out pDataOUTTemp, out pStError);
                 pDataOUT = pDataOUTTemp;
                 return Retorno;
 
@@ -517,9 +510,7 @@ namespace KNmPTRECBD
             {
                 InicializaServer();
 
-                pDataINTemp = (object[])pDataIN;
-
-                Retorno = com.EjecutarSQL(pDataINTemp, out pDataOUTTemp, out pStError);
+                Retorno = com.EjecutarSQL((object[])pDataIN, out pDataOUTTemp, out pStError);
                 pDataOUT = pDataOUTTemp;
                 return Retorno;
             }
@@ -527,9 +518,7 @@ namespace KNmPTRECBD
             {
                 InicializaServer();
 
-                pDataINTemp = (object[])pDataIN;
-                
-                Retorno = com.EjecutarSQL(pDataINTemp, out pDataOUTTemp, out pStError);
+                Retorno = com.EjecutarSQL((object[])pDataIN, out pDataOUTTemp, out pStError);
                 pDataOUT = pDataOUTTemp;
                 return Retorno;
             }

@@ -76,7 +76,7 @@ namespace KNmPTRECBD
 
 
             object[] Filtro;
-            if (Params is object[] && !(Params is System.DBNull))
+            if (Params is object[])
             {
                 Filtro = (object[])Params;
             }
@@ -264,7 +264,7 @@ namespace KNmPTRECBD
 
             catch (TimeoutException e)
             {
-                throw new System.Runtime.InteropServices.COMException (e.GetType().FullName + Message); ;
+                throw new System.Runtime.InteropServices.COMException (e.GetType().FullName + Message);
             }
 
             catch (Exception e)
